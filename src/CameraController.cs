@@ -97,9 +97,7 @@ public class CameraController : MonoBehaviour
 
 
                 rotX = ClampAngle(rotX, HorizontalBorder.Min, HorizontalBorder.Max);
-                // The vertical border is passed as Max, Min, the reverse of the horizontal call,
-                // so the inspector values are read with swapped roles.
-                rotY = ClampAngle(rotY, VerticalBorder.Max, VerticalBorder.Min);
+                rotY = ClampAngle(rotY, VerticalBorder.Min, VerticalBorder.Max);
 
                 var newRot = Quaternion.Euler(rotX, rotY, 0);
                 // Damp is the Lerp fraction per frame. At 0.1 the camera covers a tenth of the
@@ -141,7 +139,7 @@ public class CameraController : MonoBehaviour
 
 
             rotX = ClampAngle(rotX, HorizontalBorder.Min, HorizontalBorder.Max);
-            rotY = ClampAngle(rotY, VerticalBorder.Max, VerticalBorder.Min);
+            rotY = ClampAngle(rotY, VerticalBorder.Min, VerticalBorder.Max);
 
             var newRot = Quaternion.Euler(rotX, rotY, 0);
             deltaRot = Quaternion.Lerp(deltaRot, newRot, Damp);

@@ -50,8 +50,7 @@ public class FakeArrow : MonoBehaviour
         _rb.AddForce(dir.normalized * Force.Max, ForceMode.Impulse);
         _rb.useGravity = true;
         _shooted = true;
-        // If the arrow reaches the ground first, this Invoke still resets it later, even during a
-        // following shot.
+        // If the arrow reaches the ground first, ResetPosition cancels this Invoke.
         Invoke("ResetPosition", 4);
         transform.parent = null;
     }
@@ -66,6 +65,7 @@ public class FakeArrow : MonoBehaviour
 
     private void ResetPosition()
     {
+        CancelInvoke("ResetPosition");
         _shooted = false;
         _rb.useGravity = false;
         _rb.velocity = Vector3.zero;

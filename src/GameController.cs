@@ -113,11 +113,13 @@ public class GameController : Patterns.Singleton<GameController>
 
         CurrentLevl = PlayerPrefs.GetInt(Prefs.LoadLevel.ToString());
         SetCoinTxt(PlayerPrefs.GetInt(Prefs.Coin.ToString()));
-        // These handlers are added in each scene's Awake and never removed from the singleton
-        // purchase controller.
+    }
+
+    private void Start()
+    {
+        // Added in Start, after the purchase controller clears its handlers on sceneLoaded.
         InAppPurchaseController.Instance.OnConsumeSuccess += () => SetCoinTxt(PlayerPrefs.GetInt(Prefs.Coin.ToString()));
         InAppPurchaseController.Instance.OnPurchaseSuccess += () => ShowShop(false);
-
     }
 
     private void SetDifficulty()
@@ -196,12 +198,8 @@ public class GameController : Patterns.Singleton<GameController>
             SetStar(2);
             return;
         }
-        // Below 30 percent no branch runs, so stars keep their full alpha and _reward keeps its
-        // last value.
-        if (per >= 30)
-        {
-            SetStar(1);
-        }
+        // Below 60 percent, one star.
+        SetStar(1);
     }
 
     private void SetStar(int count)
@@ -243,14 +241,13 @@ public class GameController : Patterns.Singleton<GameController>
     }
 
     /// <summary>
-    /// CoinTxt is filled before CalculateShootAccuracy sets _reward, so it shows the previous
-    /// reward value.
+    /// CalculateShootAccuracy sets _reward before CoinTxt shows it.
     /// </summary>
     private void Win()
     {
         WinPnl.SetActive(true);
-        CoinTxt.text = string.Format("{0} +", _reward);
         CalculateShootAccuracy();
+        CoinTxt.text = string.Format("{0} +", _reward);
         UnLockNextLevel();
         _win = true;
     }

@@ -66,19 +66,18 @@ public class ShootArrow : MonoBehaviour
 
     private void CheckBowLevel()
     {
-        // Bow colour comes from the stored arrow level. Levels above 2 match no case and leave the
-        // material colour unchanged.
-        switch (PlayerPrefs.GetInt(Prefs.ArrowLevel.ToString(), 0))
+        // Bow colour comes from the stored arrow level, 1 to 3.
+        switch (PlayerPrefs.GetInt(Prefs.ArrowLevel.ToString(), 1))
         {
-            case 0:
+            case 1:
                 BowMat.color = BowColors[0];
 
                 break;
-            case 1:
+            case 2:
                 BowMat.color = BowColors[1];
 
                 break;
-            case 2:
+            case 3:
                 BowMat.color = BowColors[2];
 
                 break;
@@ -97,7 +96,7 @@ public class ShootArrow : MonoBehaviour
             // FireRate is the reload time in seconds. At 1 the fill goes from 0 to 1 in one
             // second; at 0.5 it takes half a second.
             FireRate = PlayerPrefs.GetFloat(Prefs.FireRateLevel.ToString(), 1f);   //1f == level 1 fire rate
-            Force = PlayerPrefs.GetInt(Prefs.ShootForce.ToString(), 100);
+            Force = PlayerPrefs.GetFloat(Prefs.ShootForce.ToString(), 100);
             // The held projectile is destroyed before the new weapon's one spawns, so only one
             // stays parented to the hand.
             Destroy(_currentBullet);
@@ -111,7 +110,7 @@ public class ShootArrow : MonoBehaviour
             // Spear damage is the stored level plus one, so level 1 deals 2.
             _damage = PlayerPrefs.GetInt(Prefs.SpearLevel.ToString(), 1) + 1;
             FireRate = PlayerPrefs.GetFloat(Prefs.SpearFireRate.ToString(), 1f);   //1f == level 1 fire rate
-            Force = PlayerPrefs.GetInt(Prefs.SpearForce.ToString(), 70);
+            Force = PlayerPrefs.GetFloat(Prefs.SpearForce.ToString(), 70);
 
             Destroy(_currentBullet);
             _currentWeapon = SpearPrefab;

@@ -19,6 +19,7 @@ public class TapselTest : MonoBehaviour
 
         public void ShowAd()
     {
+        Tapsell.ShowAd(_ad, new TapsellShowOptions());
     }
 
     public void RequestAd()
