@@ -56,6 +56,8 @@ namespace StandIn
             return go;
         }
 
+        public static Component[] Components(GameObject go) => go.components.ToArray();
+
         public static GameObject Find(string name) => Live().FirstOrDefault(o => o.name == name);
 
         public static void SetKey(KeyCode key, bool held)
