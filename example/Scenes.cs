@@ -222,7 +222,7 @@ public static class Scenes
         game.PowerArrowPos = At(Go("PowerArrowPos", controllers.transform).transform, 0, 10, 0);
         Add<AvoidRotate>("TouchArea", canvas);
 
-        var camera = At(Add<CameraController>("Main Camera", controllers.transform), 0, 1.5f, 0);
+        var camera = At(Add<CameraController>("MainCamera", controllers.transform), 0, 1.5f, 0);
         camera.tag = "MainCamera";
         camera.gameObject.AddComponent<Camera>();
         Set(camera, "HorizontalBorder", new RangedFloat { Min = -20, Max = 20 });

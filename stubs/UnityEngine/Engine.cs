@@ -142,11 +142,15 @@ namespace StandIn
             later.Clear();
             foreach (var action in due)
                 action();
-            foreach (var b in Behaviours<Behaviour>(false).Where(b => !b.started))
+            Behaviour[] starting;
+            while ((starting = Behaviours<Behaviour>(false).Where(b => !b.started).ToArray()).Length > 0)
             {
-                b.started = true;
-                if (Call(b, "Start") is IEnumerator routine)
-                    Run((MonoBehaviour)b, routine, null);
+                foreach (var b in starting.Where(b => !b.started))
+                {
+                    b.started = true;
+                    if (Call(b, "Start") is IEnumerator routine)
+                        Run((MonoBehaviour)b, routine, null);
+                }
             }
             Message("FixedUpdate");
             Physics.Step(Time.deltaTime);
