@@ -162,6 +162,8 @@ public static class Host
         var label = go.GetComponent<Text>();
         if (label != null)
             text += $" text=\"{label.text}\"" + (label is RtlText rtl ? $" base=\"{rtl.BaseText}\"" : "");
+        if (go.GetComponent<TMPro.TextMeshProUGUI>() is TMPro.TextMeshProUGUI typed)
+            text += $" text=\"{typed.text}\"";
         var image = go.GetComponent<Image>();
         if (image != null)
             text += $" fill={image.fillAmount:0.##} sprite={image.sprite?.name} alpha={image.color.a:0.##}";

@@ -293,7 +293,7 @@ public static class Scenes
         text.gameObject.AddComponent<AudioSource>();
         Set(text, "Text", "از ایران دفاع کنید");
 
-        var points = new[] { 12f, 24 }.Select(z => At(Go("Point", timeLine).transform, 2, 1, z)).ToArray();
+        var points = new[] { 20f, 30 }.Select(z => At(Go("Point", timeLine).transform, 2, 1, z)).ToArray();
         var soldier = At(Go("Soldier1", timeLine, true, typeof(NavMeshAgent), typeof(Animator), typeof(BoxCollider), typeof(MoveToPoint)), 2, 1, 5);
         soldier.GetComponent<BoxCollider>().size = new Vector3(3, 2, 3);
         soldier.GetComponent<MoveToPoint>().points = points;
@@ -303,11 +303,11 @@ public static class Scenes
         archer.GetComponent<MoveToPoint1>().points = new[] { At(Go("Point", timeLine).transform, -2, 1, 10) };
         archer.GetComponent<MoveToPoint1>().Arrow = Projectile<ArrowDieEnemy>("CutsceneArrow");
 
-        var enemy = At(Go("CutsceneEnemy", timeLine, true, typeof(NavMeshAgent), typeof(Animator), typeof(AudioSource), typeof(CapsuleCollider), typeof(EnemyController)), 0, 1, 30);
+        var enemy = At(Go("CutsceneEnemy", timeLine, true, typeof(NavMeshAgent), typeof(Animator), typeof(AudioSource), typeof(CapsuleCollider), typeof(EnemyController)), 2, 1, 40);
         enemy.tag = "Enemy";
         var controller = enemy.GetComponent<EnemyController>();
         controller.Health = 1;
-        controller.Target = At(Go("CutsceneTarget", timeLine).transform, 0, 1, 25);
+        controller.Target = soldier.transform;
     }
 
     static GameObject At(GameObject go, float x, float y, float z)
