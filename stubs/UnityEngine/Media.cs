@@ -80,6 +80,8 @@ namespace UnityEngine
 
         public void SetFloat(int id, float value) => _floats[id] = value;
         public float GetFloat(int id) => _floats.TryGetValue(id, out var v) ? v : 0;
+
+        public override string ToString() => name + string.Concat(_floats.Select(f => $" {Shader.names[f.Key]}={f.Value:0.###}"));
     }
 
     public class Renderer : Component
@@ -89,7 +91,13 @@ namespace UnityEngine
 
     public class Shader : Object
     {
-        public static int PropertyToID(string name) => Animator.StringToHash(name);
+        internal static readonly Dictionary<int, string> names = new Dictionary<int, string>();
+
+        public static int PropertyToID(string name)
+        {
+            names[Animator.StringToHash(name)] = name;
+            return Animator.StringToHash(name);
+        }
     }
 
     public class Sprite : Object
