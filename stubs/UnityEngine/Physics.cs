@@ -51,8 +51,6 @@ namespace UnityEngine
 
     public class Collider : Behaviour
     {
-        public bool isTrigger;
-
         internal virtual Vector3 Half => new Vector3(0.5f, 0.5f, 0.5f);
     }
 
