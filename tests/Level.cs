@@ -12,6 +12,17 @@ public class Level : Play
 
     static EnemyController[] Living => Object.FindObjectsOfType<EnemyController>().Where(e => e.Health > 0).ToArray();
 
+    static EnemyController WaitFor(Func<EnemyController, bool> match)
+    {
+        EnemyController found = null;
+        for (var i = 0; i < 3000 && found == null; i++)
+        {
+            Do("frames 1");
+            found = Object.FindObjectsOfType<EnemyController>().FirstOrDefault(match);
+        }
+        return found;
+    }
+
     /// <summary>
     /// Plays until the win panel shows: every 45 frames, shoots if a living enemy walks in the line of
     /// fire (a press in the very frame a new arrow appears is dropped, as ShootArrow says).
@@ -96,12 +107,7 @@ public class Level : Play
     public void EnemiesAttackTheWallAndTheirHitsTakeShieldThenHealthToGameOver()
     {
         StartLevel(2);
-        EnemyController enemy = null;
-        for (var i = 0; i < 1200 && enemy == null; i++)
-        {
-            Do("frames 1");
-            enemy = Object.FindObjectsOfType<EnemyController>().FirstOrDefault(e => e.GetComponent<Animator>().GetInteger("State") == 1 && !e.IsBowEnemy);
-        }
+        var enemy = WaitFor(e => e.GetComponent<Animator>().GetInteger("State") == 1 && !e.IsBowEnemy);
         Assert.Equal(4, enemy.transform.position.z, 1);
         var health = Get<PlayerHealthController>("Player");
         for (var i = 0; i < 10; i++)
@@ -119,12 +125,7 @@ public class Level : Play
     public void AnArchersArrowHurtsThePlayer()
     {
         StartLevel(2);
-        EnemyController archer = null;
-        for (var i = 0; i < 3000 && archer == null; i++)
-        {
-            Do("frames 1");
-            archer = Object.FindObjectsOfType<EnemyController>().FirstOrDefault(e => e.IsBowEnemy);
-        }
+        var archer = WaitFor(e => e.IsBowEnemy);
         Do("seconds 1");
         archer.gameObject.SendMessage("ShootArrow");
         Do("seconds 1");
