@@ -51,6 +51,8 @@ public static class Scenes
         return component;
     }
 
+    static GameObject At(GameObject go, float x, float y, float z) => At(go.transform, x, y, z).gameObject;
+
     static GameObject Panel(string name, Transform parent, bool active = false) => Go(name, parent, active, typeof(RectTransform));
 
     static Sprite Sprite(string name) => new Sprite { name = name };
@@ -308,12 +310,6 @@ public static class Scenes
         var controller = enemy.GetComponent<EnemyController>();
         controller.Health = 1;
         controller.Target = soldier.transform;
-    }
-
-    static GameObject At(GameObject go, float x, float y, float z)
-    {
-        go.transform.localPosition = new Vector3(x, y, z);
-        return go;
     }
 
     static void Samples()

@@ -117,6 +117,8 @@ namespace UnityEngine
             Engine.Send(b.gameObject, message, a);
         }
 
+        static float Axis(Vector3 v, int axis) => axis == 0 ? v.x : axis == 1 ? v.y : v.z;
+
         /// <summary>
         /// Hits the nearest box on the mask's layers that the ray enters within maxDistance.
         /// </summary>
@@ -132,10 +134,10 @@ namespace UnityEngine
                 var hits = true;
                 for (var axis = 0; axis < 3 && hits; axis++)
                 {
-                    var o = axis == 0 ? origin.x : axis == 1 ? origin.y : origin.z;
-                    var d = axis == 0 ? direction.x : axis == 1 ? direction.y : direction.z;
-                    var lo = (axis == 0 ? center.x - half.x : axis == 1 ? center.y - half.y : center.z - half.z);
-                    var hi = lo + 2 * (axis == 0 ? half.x : axis == 1 ? half.y : half.z);
+                    var o = Axis(origin, axis);
+                    var d = Axis(direction, axis);
+                    var lo = Axis(center, axis) - Axis(half, axis);
+                    var hi = Axis(center, axis) + Axis(half, axis);
                     if (Math.Abs(d) < 1e-8f)
                     {
                         hits = o > lo && o < hi;
