@@ -320,19 +320,19 @@ public class GameController : Patterns.Singleton<GameController>
 
         var decNum = 5;
 
-        // The same array is walked again, but dead entries still count toward the 5, so this set
-        // can differ from the one shot at.
+        // The same array is walked again, and, as when shooting, only living entries count toward
+        // the 5.
         for (var i = PowerTargets.Length - 1; i >= 0; i--)
         {
             if (decNum == 0)
             {
                 break;
             }
-            decNum--;
             EnemyController enemy = PowerTargets[i];
             if (enemy.Health > 0)
             {
                 enemy.Kill();
+                decNum--;
             }
         }
     }

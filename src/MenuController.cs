@@ -141,7 +141,7 @@ public class MenuController : MonoBehaviour
 
     public void ShowAboutPanel()
     {
-        StopCoroutine(HideAboutPnl());
+        StopCoroutine("HideAboutPnl");
         
         if (!AboutPanel.activeSelf)
         {
@@ -150,7 +150,7 @@ public class MenuController : MonoBehaviour
         }
         else
         {
-            StartCoroutine(HideAboutPnl());
+            StartCoroutine("HideAboutPnl");
             AboutAnimator.SetTrigger(Hide);
         }
        

@@ -62,7 +62,9 @@ public class MoveToPoint : MonoBehaviour {
 	public void GoToPossition()
 	{
 		StopCoroutine("IECheckDistance");
-		// Always heads for points[0] at speed 5, so at least one point must be set.
+		// Heads for points[0] at speed 5; once an arrival has emptied the list, there is none.
+		if (points.Length == 0)
+			return;
 		agent.destination = points[0].position;
 		agent.speed = 5;
 
@@ -82,9 +84,9 @@ public class MoveToPoint : MonoBehaviour {
 
 		if (DisableMove == false)
 		{
-			// Within 0.5 of the destination the list is emptied and the agent stopped. This runs
-			// before the patrol check below in the same frame.
-			if (agent.remainingDistance < 0.5f)
+			// Within 0.5 of the destination, while following or fighting, the list is emptied and the
+			// agent stopped. A patrol's arrival is left to the patrol check below.
+			if (agent.remainingDistance < 0.5f && (FollowPlayer || Trigger))
 			{
 				points = new Transform[0];
 				agent.speed = 0;

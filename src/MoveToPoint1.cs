@@ -49,6 +49,9 @@ public class MoveToPoint1 : MonoBehaviour {
 		destPoint = (destPoint + 1) % points.Length;
 		print(destPoint);
 
+		// An arrival stops the agent with speed 0; the walk goes on at speed 5, as GoToPossition's.
+		if (agent.speed == 0)
+			agent.speed = 5;
 		animator.SetFloat("Speed",1,0,0.1f);
 
 		StartCoroutine("IECheckDistance");

@@ -97,11 +97,15 @@ public class ShootArrow : MonoBehaviour
             // second; at 0.5 it takes half a second.
             FireRate = PlayerPrefs.GetFloat(Prefs.FireRateLevel.ToString(), 1f);   //1f == level 1 fire rate
             Force = PlayerPrefs.GetFloat(Prefs.ShootForce.ToString(), 100);
-            // The held projectile is destroyed before the new weapon's one spawns, so only one
-            // stays parented to the hand.
-            Destroy(_currentBullet);
             _currentWeapon = Arrow;
-            _currentBullet = InstantiateWeapon();
+            // The held projectile is destroyed before the new weapon's one spawns, so only one
+            // stays parented to the hand. While the fill reloads none is held, and a fired one flies
+            // on: ShowFireRate spawns the new weapon's one when the fill is full.
+            if (FireRateImage.fillAmount >= 1)
+            {
+                Destroy(_currentBullet);
+                _currentBullet = InstantiateWeapon();
+            }
             Bow.SetActive(true);
             ChangeWeaponImg.sprite = ChangeWeaponImgLeft.sprite = BowSprite;
         }
@@ -112,9 +116,12 @@ public class ShootArrow : MonoBehaviour
             FireRate = PlayerPrefs.GetFloat(Prefs.SpearFireRate.ToString(), 1f);   //1f == level 1 fire rate
             Force = PlayerPrefs.GetFloat(Prefs.SpearForce.ToString(), 70);
 
-            Destroy(_currentBullet);
             _currentWeapon = SpearPrefab;
-            _currentBullet = InstantiateWeapon(_isArrow);
+            if (FireRateImage.fillAmount >= 1)
+            {
+                Destroy(_currentBullet);
+                _currentBullet = InstantiateWeapon(_isArrow);
+            }
             Bow.SetActive(false);
             ChangeWeaponImg.sprite = ChangeWeaponImgLeft.sprite = SpearSprite;
         }

@@ -45,21 +45,22 @@ public class Cutscene : Play
         StartLevel(1);
         var soldier = Get<MoveToPoint>("Soldier1");
         var agent = Get<NavMeshAgent>("Soldier1");
-        Do("seconds 1");
-        Assert.True(soldier.transform.position.z > 7);
+        Do("seconds 4.4");
+        Assert.Equal(30, agent.destination.z);
+        Assert.True(agent.speed > 0);
         Do("send Soldier1 OnTriggerEnter CutsceneEnemy");
         Assert.Equal(0, agent.speed);
         Assert.True(soldier.AttackEnemy);
         Do("send Soldier1 OnTriggerExit CutsceneEnemy");
         Assert.Equal(5, agent.speed);
-        Assert.Equal(30, agent.destination.z);
+        Assert.Equal(20, agent.destination.z);
 
         Do("seconds 4");
         Assert.Null(Go("Sword"));
         Assert.False(Get<EnemyController>("CutsceneEnemy").enabled);
         Assert.True(Get<Animator>("CutsceneEnemy").GetBool("die"));
 
-        Do("seconds 8", "call GameController Retry", "frames 10");
+        Do("call Soldier1 GoToPossition", "seconds 8", "call GameController Retry", "frames 10");
         var archer = Go("Soldier2").transform;
         Do("seconds 1");
         Assert.Equal(5, archer.position.z);
@@ -71,5 +72,8 @@ public class Cutscene : Play
         Assert.Null(Go("CutsceneArrow(Clone)"));
         Assert.False(Get<NavMeshAgent>("CutsceneEnemy").enabled);
         Assert.True(Get<Animator>("CutsceneEnemy").GetBool("die"));
+        Get<MoveToPoint1>("Soldier2").points[0].position = new Vector3(-2, 1, 15);
+        Do("call Soldier2 GotoNextPoint", "seconds 2");
+        Assert.Equal(15, archer.position.z, 0);
     }
 }

@@ -101,6 +101,9 @@ public class Level : Play
         Do("key Space");
         Assert.Equal(80, spear.GetComponent<Rigidbody>().velocity.magnitude, 0);
         Assert.Equal(2, spear.GetComponent<Arrow>().Damage);
+        Do("call Player ChangeWeapon", "frames 1");
+        Assert.True(spear);
+        Assert.Equal(spear, shoot._currentBullet);
     }
 
     [Fact]
