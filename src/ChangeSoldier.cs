@@ -69,7 +69,7 @@ public class ChangeSoldier : MonoBehaviour
             print(SelectedPlayer.name);
 
             // A Sword tag selects the sprites at index 1; any other tag selects index 0.
-            if (SelectedPlayer.gameObject.tag.ToString() == "Sword")
+            if (SelectedPlayer.gameObject.tag == "Sword")
             {
                 ImageTextPlayer2[0].sprite = SpriteTextPlayer[1];
 
@@ -88,7 +88,7 @@ public class ChangeSoldier : MonoBehaviour
             PlayerPrefs.SetString("Player2", SelectedPlayer.gameObject.tag);
             print(SelectedPlayer.name);
 
-            if (SelectedPlayer.gameObject.tag.ToString() == "Sword")
+            if (SelectedPlayer.gameObject.tag == "Sword")
             {
                 ImageTextPlayer2[1].sprite = SpriteTextPlayer[1]; ;
 

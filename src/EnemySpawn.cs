@@ -23,7 +23,7 @@ public class EnemySpawn : MonoBehaviour
 
         // Bow enemies are mixed in only above level 2. Enemies[3] must exist, because it is read
         // without a check.
-        _enemyBow = PlayerPrefs.GetInt(Prefs.LoadLevel.ToString()) > 2 ? true : false;
+        _enemyBow = PlayerPrefs.GetInt(Prefs.LoadLevel.ToString()) > 2;
 
         _enemyBowPrefab = Enemies[3];
         StartCoroutine(Spawn());

@@ -264,7 +264,7 @@ public class GameController : Patterns.Singleton<GameController>
         AddCoin(_reward);
 
         PlayerPrefs.SetInt($"{currentLvl}" + "Level", 1);
-        var curLvl = PlayerPrefs.GetInt(Prefs.Level.ToString().ToString()) + 1;
+        var curLvl = PlayerPrefs.GetInt(Prefs.Level.ToString()) + 1;
         PlayerPrefs.SetInt(Prefs.Level.ToString(), curLvl);
 
     }

@@ -170,7 +170,7 @@ public class MoveToPoint1 : MonoBehaviour {
 		/// </summary>
 		public void Tirandazi()
 	{
-		GameObject bullet = Instantiate(Arrow,transform.position + transform.up * 2 +  transform.forward * 2,gameObject.transform.rotation) as GameObject;
+		GameObject bullet = Instantiate(Arrow,transform.position + transform.up * 2 +  transform.forward * 2,gameObject.transform.rotation);
 		bullet.GetComponent<Rigidbody>().AddForce(gameObject.transform.forward * 600.0f);
 	}
 }
