@@ -66,14 +66,13 @@ public class Arrow : MonoBehaviour
     {
         // Yaw and roll come from dir; the arrow's current pitch is kept.
         var rotation = Quaternion.LookRotation(dir);
-        var transform1 = transform;
         var eulerAngles = rotation.eulerAngles;
-        eulerAngles = new Vector3(transform1.eulerAngles.x, eulerAngles.y, eulerAngles.z);
+        eulerAngles = new Vector3(transform.eulerAngles.x, eulerAngles.y, eulerAngles.z);
         rotation.eulerAngles = eulerAngles;
-        transform1.rotation = rotation;
+        transform.rotation = rotation;
         Damage = damage;
         // No null check here, so _rb must already be set.
-        _rb.AddForce(transform1.forward * force, ForceMode.Impulse);
+        _rb.AddForce(transform.forward * force, ForceMode.Impulse);
         _rb.useGravity = true;
         GetComponent<BoxCollider>().enabled = true;
         Destroy(gameObject, 5);

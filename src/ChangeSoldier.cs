@@ -90,7 +90,7 @@ public class ChangeSoldier : MonoBehaviour
 
             if (SelectedPlayer.gameObject.tag == "Sword")
             {
-                ImageTextPlayer2[1].sprite = SpriteTextPlayer[1]; ;
+                ImageTextPlayer2[1].sprite = SpriteTextPlayer[1];
 
 
                 SelectedPlayer.sprite = AllSpritePlayer[1];

@@ -127,9 +127,7 @@ public class MenuController : MonoBehaviour
     {
         for (int i = 0; i < Levels.Length; i++)
         {
-            var temp = i + 2;
-            
-            Levels[i].Init(temp);
+            Levels[i].Init(i + 2);
         }
     }
 
