@@ -410,9 +410,9 @@ public class MenuController : MonoBehaviour
     void CheckSpearUpgradeImg()
     {
         {
-            var arrowLvl = PlayerPrefs.GetInt(Prefs.SpearLevel.ToString(), 1);
+            var spearLvl = PlayerPrefs.GetInt(Prefs.SpearLevel.ToString(), 1);
 
-            for (int i = 0; i < arrowLvl; i++)
+            for (int i = 0; i < spearLvl; i++)
             {
                 UpgradeSpearLockImage[i].interactable = false;
                 UpgradeSpearLockImage[i].transform.GetChild(1)
@@ -443,7 +443,7 @@ public class MenuController : MonoBehaviour
             yield break;
 
         //Check if enough Coin needed
-        if (CheckCoinNeddedArrow(arrowLvl) > PlayerPrefs.GetInt(Prefs.Coin.ToString()))
+        if (CheckCoinNeeded(arrowLvl) > PlayerPrefs.GetInt(Prefs.Coin.ToString()))
         {
             yield return ListenToMessage(MessageType.NotEnoughCoin);
             yield break;
@@ -457,14 +457,14 @@ public class MenuController : MonoBehaviour
             yield break;
         }
 
-        ReduceCoin(CheckCoinNeddedArrow(arrowLvl));
+        ReduceCoin(CheckCoinNeeded(arrowLvl));
 
         PlayerPrefs.SetInt(Prefs.ArrowLevel.ToString(), ++arrowLvl);
         var rate = PlayerPrefs.GetFloat(Prefs.FireRateLevel.ToString(), 1);
         rate -= 0.4f;
         PlayerPrefs.SetFloat(Prefs.FireRateLevel.ToString(), rate);
-        var _force = PlayerPrefs.GetFloat(Prefs.ShootForce.ToString(), 100);
-        PlayerPrefs.SetFloat(Prefs.ShootForce.ToString(), _force + 20f);
+        var force = PlayerPrefs.GetFloat(Prefs.ShootForce.ToString(), 100);
+        PlayerPrefs.SetFloat(Prefs.ShootForce.ToString(), force + 20f);
 
         CheckBowUpgradeImg();
     }
@@ -476,7 +476,7 @@ public class MenuController : MonoBehaviour
         if (spearLevel >= 3)
             yield break;
         //Check if enough Coin needed
-        if (CheckCoinNeddedArrow(spearLevel) > PlayerPrefs.GetInt(Prefs.Coin.ToString()))
+        if (CheckCoinNeeded(spearLevel) > PlayerPrefs.GetInt(Prefs.Coin.ToString()))
         {
             yield return ListenToMessage(MessageType.NotEnoughCoin);
             yield break;
@@ -490,15 +490,15 @@ public class MenuController : MonoBehaviour
             yield break;
         }
 
-        ReduceCoin(CheckCoinNeddedArrow(spearLevel));
+        ReduceCoin(CheckCoinNeeded(spearLevel));
 
         PlayerPrefs.SetInt(Prefs.SpearLevel.ToString(), ++spearLevel);
 
         var rate = PlayerPrefs.GetFloat(Prefs.SpearFireRate.ToString(), 1);
         PlayerPrefs.SetFloat(Prefs.SpearFireRate.ToString(), rate - 0.4f);
 
-        var _force = PlayerPrefs.GetFloat(Prefs.SpearForce.ToString(), 70);
-        PlayerPrefs.SetFloat(Prefs.SpearForce.ToString(), _force + 10f);
+        var force = PlayerPrefs.GetFloat(Prefs.SpearForce.ToString(), 70);
+        PlayerPrefs.SetFloat(Prefs.SpearForce.ToString(), force + 10f);
 
         CheckSpearUpgradeImg();
     }
@@ -509,7 +509,7 @@ public class MenuController : MonoBehaviour
         if (shieldLvl >= 3)
             yield break;
         //Check if enough Coin needed
-        if (CheckCoinNeddedArrow(shieldLvl) > PlayerPrefs.GetInt(Prefs.Coin.ToString()))
+        if (CheckCoinNeeded(shieldLvl) > PlayerPrefs.GetInt(Prefs.Coin.ToString()))
         {
             yield return ListenToMessage(MessageType.NotEnoughCoin);
             yield break;
@@ -523,7 +523,7 @@ public class MenuController : MonoBehaviour
             yield break;
         }
 
-        ReduceCoin(CheckCoinNeddedArrow(shieldLvl));
+        ReduceCoin(CheckCoinNeeded(shieldLvl));
 
         PlayerPrefs.SetInt(Prefs.ShieldLevel.ToString(), ++shieldLvl);
 
@@ -572,9 +572,9 @@ public class MenuController : MonoBehaviour
         CoinText.text = ShopCoinTxt.text = value.ToString();
     }
 
-    int CheckCoinNeddedArrow(int arrowLvl)
+    int CheckCoinNeeded(int level)
     {
-        switch (arrowLvl)
+        switch (level)
         {
             case 1:
                 return ArrowPrices[0];
